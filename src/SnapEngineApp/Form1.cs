@@ -404,11 +404,11 @@ namespace SnapEngineApp {
 
                 int ret = await Task.Run(() => SnapEngine.DeleteSnapshot(strGuid));
                 if (ret == 0) {
-                    // Volume and timestamp are read before RemoveAt, since the row is detached
+                    // Volume and timestamp are read before the removal, since the row is detached
                     // afterwards.
                     var origVolumeName = selectedRow.Cells["OriginalVolumeName"].Value.ToString();
                     var ts = (long)selectedRow.Cells["CreationTimestamp"].Value;
-                    dataGridView1.Rows.RemoveAt(selectedRow.Index);
+                    ShadowCopy.Remove((Snapshot)selectedRow.DataBoundItem);
 
                     // Older snapshots of the same volume count as dependents: a strictly earlier
                     // CreationTimestamp and the same OriginalVolumeName, compared
@@ -426,9 +426,7 @@ namespace SnapEngineApp {
                         UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
                         await deleteDepentSnapshot(strGuidDelete);
-                        // Index is read again after the await because each removal shifts the
-                        // indexes of later rows.
-                        dataGridView1.Rows.RemoveAt(rowToDelete.Index);
+                        ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                     }
                 }
                 else {
@@ -467,7 +465,7 @@ namespace SnapEngineApp {
                         var ts = (long)rowToDelete.Cells["CreationTimestamp"].Value;
                         enumList.Add((origVolumeName, ts));
 
-                        dataGridView1.Rows.Remove(rowToDelete); // Remove current row from the datagrid
+                        ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem); // Remove current row from the datagrid
                     }
 
                     // Each removed snapshot gets its own search. With set rows on volumes A and B,
@@ -484,7 +482,7 @@ namespace SnapEngineApp {
                             UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
                             await deleteDepentSnapshot(strGuidDelete);
-                            dataGridView1.Rows.RemoveAt(rowToDelete.Index);
+                            ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                         }
                     }
                 }

@@ -50,27 +50,27 @@ namespace SnapEngineApp {
     }
 
     public static class SnapEngine {
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr NewSnapEngine();
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern void DeleteSnapEngine(IntPtr pInst);
 
         /// <summary>
         /// SizeParamIndex = 1 ties the array length to count. The return value is taken as how many
         /// entries were filled, and zero or less as none.
         /// </summary>
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int ListDalnefenVolumes([MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1), Out] DALNEFEN_VOLUME_PROP[] snapVol, int count);
 
         /// <summary>
         /// count must equal wszDrives.Length, since SizeParamIndex = 1 sizes the marshalled array
         /// from it.
         /// </summary>
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int CreateSnapshotSet(IntPtr pInst, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1), In] string[] wszDrives, int count);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int QueryAllShadowCopies(IntPtr pInst);
 
         /// <summary>
@@ -78,34 +78,34 @@ namespace SnapEngineApp {
         /// enumeration started by QueryAllShadowCopies, QuerySnapshotSet or CreateSnapshotSet on
         /// the same instance.
         /// </summary>
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int EnumNextShadow(IntPtr pInst, ref SNAPSHOT_PROP prop);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int DeleteAllSnapshots();
 
         /// <summary>
         /// Snapshot and set ids are passed as braced GUID strings, produced by Guid.ToString("B").
         /// </summary>
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int DeleteSnapshotSet(string wszSnapshotGuid);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int DeleteSnapshot(string wszSnapshotGuid);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int QuerySnapshotSet(IntPtr pInst, string wszSnapshotSetGuid);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int ExposedPathsBySnapshot(string wszSnapshotGuid, [Out] StringBuilder wszPath, int count);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int ExposeSnapshotEx(string wszSnapshotGuid, string wszDriveOrPath, bool exposeReadWrite);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int ExposeSnapshot(string wszSnapshotGuid, string wszDriveOrPath, bool exposeReadWrite, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)] string[] replacement, int count);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int UnexposeSnapshot(string wszSnapshotGuid);
 
         /// <summary>
