@@ -3,7 +3,7 @@
 APP_OUT   := src/SnapEngineApp/bin/Release/net48
 TEST_OUT  := tests/SnapEngineApp.Tests/bin/Release/net48
 NUGET_DIR := $(shell dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-XUNIT     := $(NUGET_DIR)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+XUNIT     := $(NUGET_DIR)/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 
 .PHONY: stub app test run
 
