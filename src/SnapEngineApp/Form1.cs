@@ -82,16 +82,19 @@ namespace SnapEngineApp {
             statusStripSysname.Text = System.Environment.MachineName;
 
             // Get the list of volume shadow copies
+            bool createEnabled = btnCreate.Enabled;
+            StartProgress();
             Task.Run(() => {
                 // Runs off the UI thread; results reach the controls only through the Invoke
                 // below.
+                var snapshots = new List<Snapshot>();
                 int ret = SnapEngine.QueryAllShadowCopies(pSE);
                 if (ret == 0) {
                     SNAPSHOT_PROP prop = new SNAPSHOT_PROP();
                     // The same prop is reused for every call. Each Snapshot takes the strings
                     // marshalled on that call, and later calls do not change earlier rows.
                     while (SnapEngine.EnumNextShadow(pSE, ref prop) == 0) {
-                        ShadowCopy.Add(new Snapshot {
+                        snapshots.Add(new Snapshot {
                             SnapshotId = prop.snapshotId,
                             SnapshotSetId = prop.snapshotSetId,
                             SnapshotsCount = prop.lSnapshotsCount,
@@ -109,7 +112,10 @@ namespace SnapEngineApp {
 
                 // Invoke the main ui thread..
                 this.Invoke(new Action(() => {
+                    StopProgress();
+                    btnCreate.Enabled = createEnabled;
                     if (ret == 0) {
+                        snapshots.ForEach(ShadowCopy.Add);
                         dataGridView1.DataSource = ShadowCopy;
                         UpdateStatusStrip(true, "Ready");
                     }
@@ -235,13 +241,14 @@ namespace SnapEngineApp {
                     IntPtr pNewSE = SnapEngine.NewSnapEngine();
 
                     SNAPSHOT_PROP prop = new SNAPSHOT_PROP();
+                    var created = new List<Snapshot>();
 
                     // Rows are appended to the existing list rather than rebuilt, so snapshots
                     // made elsewhere since the last refresh appear only after Refresh.
                     int ret = SnapEngine.CreateSnapshotSet(pNewSE, drives, drives.Length);
                     if (ret == 0) { // CreateSnapshotSet() succeed
                         while (SnapEngine.EnumNextShadow(pNewSE, ref prop) == 0) {
-                            ShadowCopy.Add(new Snapshot {
+                            created.Add(new Snapshot {
                                 SnapshotId = prop.snapshotId,
                                 SnapshotSetId = prop.snapshotSetId,
                                 SnapshotsCount = prop.lSnapshotsCount,
@@ -265,6 +272,7 @@ namespace SnapEngineApp {
                         StopProgress();
 
                         if (ret == 0) {
+                            created.ForEach(ShadowCopy.Add);
                             dataGridView1.DataSource = ShadowCopy;
                             UpdateStatusStrip(true, "Ready");
                         }
@@ -375,7 +383,7 @@ namespace SnapEngineApp {
             dlgList.ShowDialog();
         }
 
-        async Task deleteDepentSnapshot(string deleteSnapshotGuid) {
+        async Task<bool> deleteDepentSnapshot(string deleteSnapshotGuid) {
             // Awaiting resumes on the UI thread, so the status strip can be updated directly.
             int ret1 = await Task.Run(() => SnapEngine.DeleteSnapshot(deleteSnapshotGuid));
             if (ret1 == 0) {
@@ -385,6 +393,7 @@ namespace SnapEngineApp {
                 UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + deleteSnapshotGuid + "'" + " failed.");
                 MessageBox.Show("Deleting dependent snapshot" + " with ID '" + deleteSnapshotGuid + "'" + " failed.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            return ret1 == 0;
         }
 
         // Delete snapshot by ID
@@ -425,8 +434,8 @@ namespace SnapEngineApp {
                         var strGuidDelete = ((Guid)rowToDelete.Cells["SnapshotId"].Value).ToString("B");
                         UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
-                        await deleteDepentSnapshot(strGuidDelete);
-                        ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
+                        if (await deleteDepentSnapshot(strGuidDelete))
+                            ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                     }
                 }
                 else {
@@ -481,8 +490,8 @@ namespace SnapEngineApp {
                             var strGuidDelete = ((Guid)rowToDelete.Cells["SnapshotId"].Value).ToString("B");
                             UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
-                            await deleteDepentSnapshot(strGuidDelete);
-                            ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
+                            if (await deleteDepentSnapshot(strGuidDelete))
+                                ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                         }
                     }
                 }

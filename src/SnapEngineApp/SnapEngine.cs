@@ -64,11 +64,11 @@ namespace SnapEngineApp {
         public static extern int ListDalnefenVolumes([MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1), Out] DALNEFEN_VOLUME_PROP[] snapVol, int count);
 
         /// <summary>
-        /// count must equal wszDrives.Length, since SizeParamIndex = 1 sizes the marshalled array
+        /// count must equal wszDrives.Length, since SizeParamIndex = 2 sizes the marshalled array
         /// from it.
         /// </summary>
         [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int CreateSnapshotSet(IntPtr pInst, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1), In] string[] wszDrives, int count);
+        public static extern int CreateSnapshotSet(IntPtr pInst, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2), In] string[] wszDrives, int count);
 
         [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int QueryAllShadowCopies(IntPtr pInst);

@@ -21,6 +21,10 @@ namespace SnapEngineApp.Tests
         static readonly SynchronizationContext ui = StartUiThread();
 
         public Form1 Form;
+        /// <summary>Whether the grid's list changed on another thread than the grid's.</summary>
+        public bool GridChangedOffUiThread;
+        /// <summary>Whether Refresh or the row menu could be used before the first list was in.</summary>
+        public bool RefreshOrMenuWhileLoading;
 
         static SynchronizationContext StartUiThread()
         {
@@ -56,6 +60,14 @@ namespace SnapEngineApp.Tests
 
             ui.Send(_ => {
                 Form = new Form1();
+                // Notes whether the list that the grid shows changes on another thread than the grid's.
+                var uiThread = Thread.CurrentThread;
+                Form.ShadowCopy.ListChanged += (s, e) => GridChangedOffUiThread |= Thread.CurrentThread != uiThread;
+                // Runs right after Form1_Load, before its query can come back.
+                Form.Load += (s, e) => RefreshOrMenuWhileLoading = Get<Button>("btnRefresh").Enabled || Get<ContextMenuStrip>("contextMenuStrip1").Enabled;
+                // The window exists before Form1_Load runs, as under Application.Run; else Mono
+                // runs the Invokes of a worker started there on the worker itself.
+                var handle = Form.Handle;
                 Form.Show();
             }, null);
             WaitFor(() => Status == "Ready");

@@ -18,6 +18,8 @@ namespace SnapEngineApp.Tests
                 Assert.Equal(2, app.Rows);
                 Assert.Equal(App.E, app.Cell(0, "OriginalVolumeName"));
                 Assert.Equal(App.F, app.Cell(1, "OriginalVolumeName"));
+                Assert.False(app.GridChangedOffUiThread);
+                Assert.False(app.RefreshOrMenuWhileLoading);
             }
         }
 
@@ -41,6 +43,7 @@ namespace SnapEngineApp.Tests
                 Assert.Equal(2, app.Cell(0, "SnapshotsCount"));
                 Assert.Equal(App.E, app.Cell(0, "OriginalVolumeName"));
                 Assert.Equal(App.F, app.Cell(1, "OriginalVolumeName"));
+                Assert.False(app.GridChangedOffUiThread);
             }
         }
 
