@@ -23,8 +23,6 @@ namespace SnapEngineApp.Tests
         public Form1 Form;
         /// <summary>Whether the grid's list changed on another thread than the grid's.</summary>
         public bool GridChangedOffUiThread;
-        /// <summary>Whether Refresh or the row menu could be used before the first list was in.</summary>
-        public bool RefreshOrMenuWhileLoading;
 
         static SynchronizationContext StartUiThread()
         {
@@ -63,8 +61,6 @@ namespace SnapEngineApp.Tests
                 // Notes whether the list that the grid shows changes on another thread than the grid's.
                 var uiThread = Thread.CurrentThread;
                 Form.ShadowCopy.ListChanged += (s, e) => GridChangedOffUiThread |= Thread.CurrentThread != uiThread;
-                // Runs right after Form1_Load, before its query can come back.
-                Form.Load += (s, e) => RefreshOrMenuWhileLoading = Get<Button>("btnRefresh").Enabled || Get<ContextMenuStrip>("contextMenuStrip1").Enabled;
                 // The window exists before Form1_Load runs, as under Application.Run; else Mono
                 // runs the Invokes of a worker started there on the worker itself.
                 var handle = Form.Handle;

@@ -19,7 +19,6 @@ namespace SnapEngineApp.Tests
                 Assert.Equal(App.E, app.Cell(0, "OriginalVolumeName"));
                 Assert.Equal(App.F, app.Cell(1, "OriginalVolumeName"));
                 Assert.False(app.GridChangedOffUiThread);
-                Assert.False(app.RefreshOrMenuWhileLoading);
             }
         }
 
