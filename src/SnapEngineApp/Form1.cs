@@ -383,17 +383,17 @@ namespace SnapEngineApp {
             dlgList.ShowDialog();
         }
 
-        async Task<bool> deleteDepentSnapshot(string deleteSnapshotGuid) {
+        async Task<bool> deleteDependentSnapshot(string deleteSnapshotGuid) {
             // Awaiting resumes on the UI thread, so the status strip can be updated directly.
-            int ret1 = await Task.Run(() => SnapEngine.DeleteSnapshot(deleteSnapshotGuid));
-            if (ret1 == 0) {
+            int ret = await Task.Run(() => SnapEngine.DeleteSnapshot(deleteSnapshotGuid));
+            if (ret == 0) {
                 UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + deleteSnapshotGuid + "'" + " succeed.");
             }
             else {
                 UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + deleteSnapshotGuid + "'" + " failed.");
                 MessageBox.Show("Deleting dependent snapshot" + " with ID '" + deleteSnapshotGuid + "'" + " failed.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-            return ret1 == 0;
+            return ret == 0;
         }
 
         // Delete snapshot by ID
@@ -434,7 +434,7 @@ namespace SnapEngineApp {
                         var strGuidDelete = ((Guid)rowToDelete.Cells["SnapshotId"].Value).ToString("B");
                         UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
-                        if (await deleteDepentSnapshot(strGuidDelete))
+                        if (await deleteDependentSnapshot(strGuidDelete))
                             ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                     }
                 }
@@ -490,7 +490,7 @@ namespace SnapEngineApp {
                             var strGuidDelete = ((Guid)rowToDelete.Cells["SnapshotId"].Value).ToString("B");
                             UpdateStatusStrip(false, "Deleting dependent snapshot" + " with ID '" + strSnapshotIdDelete + "'" + " ...");
 
-                            if (await deleteDepentSnapshot(strGuidDelete))
+                            if (await deleteDependentSnapshot(strGuidDelete))
                                 ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem);
                         }
                     }
