@@ -321,7 +321,6 @@ namespace SnapEngineApp {
                         // DataSource must be set before UpdateStatusStrip(true), which counts rows
                         // in the grid.
                         dataGridView1.DataSource = ShadowCopy;
-                        ShadowCopy = ShadowCopy;
                         UpdateStatusStrip(true, "Ready");
 
                         if (ShadowCopy.Count == 0) {
@@ -543,7 +542,6 @@ namespace SnapEngineApp {
 
                         if (ret == 0) {
                             dataGridView1.DataSource = ShadowCopy;
-                            ShadowCopy = ShadowCopy;
                             UpdateStatusStrip(true, "Ready");
                         }
                         else {
