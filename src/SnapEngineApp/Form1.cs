@@ -47,7 +47,7 @@ namespace SnapEngineApp {
 
             try {
                 // At most 10 volumes are read, matching the array length.
-                int count = SnapEngine.ListDalnefenVolumes(snapVol, 10);
+                int count = SnapEngine.ListDalnefenVolumes(snapVol, snapVol.Length);
                 if (count <= 0) {
                     btnCreate.Enabled = false;
                     MessageBox.Show("No Dalnefen volumes found.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
