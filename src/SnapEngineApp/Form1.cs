@@ -466,12 +466,12 @@ namespace SnapEngineApp {
                     // The set's own rows leave the grid before the dependent search below, so no
                     // member of the set is passed to DeleteSnapshot again. Their volume and
                     // timestamp are kept here because the rows can no longer be read once removed.
-                    List<(string, long)> enumList = new List<(string, long)>();
+                    List<(string, long)> removedSnapshots = new List<(string, long)>();
 
                     foreach (var rowToDelete in allRowToDelete) {
                         var origVolumeName = rowToDelete.Cells["OriginalVolumeName"].Value.ToString();
                         var ts = (long)rowToDelete.Cells["CreationTimestamp"].Value;
-                        enumList.Add((origVolumeName, ts));
+                        removedSnapshots.Add((origVolumeName, ts));
 
                         ShadowCopy.Remove((Snapshot)rowToDelete.DataBoundItem); // Remove current row from the datagrid
                     }
@@ -479,7 +479,7 @@ namespace SnapEngineApp {
                     // Each removed snapshot gets its own search. With set rows on volumes A and B,
                     // older rows on A and on B are deleted. A row removed in one pass is gone for
                     // the next, so it is deleted at most once.
-                    foreach (var (origVolumeName, ts) in enumList) {
+                    foreach (var (origVolumeName, ts) in removedSnapshots) {
                         var pendingDeleteRows = dataGridView1.Rows.Cast<DataGridViewRow>()
                             .Where(r => r.Cells["OriginalVolumeName"].Value.ToString().Equals(origVolumeName) && (long)r.Cells["CreationTimestamp"].Value < ts)
                             .ToArray();
