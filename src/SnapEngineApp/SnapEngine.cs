@@ -88,7 +88,7 @@ namespace SnapEngineApp {
         /// Snapshot and set ids are passed as braced GUID strings, produced by Guid.ToString("B").
         /// </summary>
         [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int DeleteSnapshotSet(string wszSnapshotGuid);
+        public static extern int DeleteSnapshotSet(string wszSnapshotSetGuid);
 
         [DllImport("SnapEngine.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern int DeleteSnapshot(string wszSnapshotGuid);
