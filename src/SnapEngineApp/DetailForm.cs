@@ -69,26 +69,18 @@ namespace SnapEngineApp
         /// </summary>
         private string convertTimestampToDateTime(string timestamp)
         {
-            // Parse the Unix timestamp (seconds) as a long.
-            long timestampLong = long.Parse(timestamp);
-
-            // Create a DateTimeOffset from the Unix seconds.
-            DateTimeOffset fromTicks = DateTimeOffset.FromUnixTimeSeconds(timestampLong);
-
-            // Format the DateTimeOffset to a string displaying the year, month, day, hours, minutes, seconds, AM/PM.
-            string formattedDate = fromTicks.ToString("yyyy-MM-dd hh:mm:ss tt");
-
-            return formattedDate;
+            // Format the Unix seconds to a string displaying the year, month, day, hours, minutes, seconds, AM/PM.
+            return DateTimeOffset.FromUnixTimeSeconds(long.Parse(timestamp)).ToString("yyyy-MM-dd hh:mm:ss tt");
         }
 
         /// <summary>
         /// uint.Parse reads decimal digits, not hex. For example, "33" (0x21) lists Transportable,
         /// Auto_Release and Persistent, and "0x21" throws.
         /// </summary>
-        private void setSnapshotAttributesTextBox(string attrHex)
+        private void setSnapshotAttributesTextBox(string attrText)
         {
             // Parse the attribute flags as a uint.
-            uint attr = uint.Parse(attrHex);
+            uint attr = uint.Parse(attrText);
 
             // Create a StringBuilder to store the attributes.
             System.Text.StringBuilder attributes = new System.Text.StringBuilder();
